@@ -302,7 +302,7 @@ namespace QuickPresent
 
                 
 
-                foreach (var item in m_menu.Items.OfType<ToolStripMenuItem>().Where(x => x.HasDropDown))
+                foreach (var item in m_menu.Items.OfType<ToolStripMenuItem>().Where(x => x.HasDropDownItems))
                 {
                     var dropDown = item.DropDown as ToolStripDropDownMenu;
                     dropDown.AllowTransparency = true;
@@ -414,9 +414,6 @@ namespace QuickPresent
 
         public void SetIsRegisteredVersion(string email, string licensekey)
         {
-            SetTrayMenu();
-            ObjQuickPresentSettings = new QuickPresentSettings();
-            ObjQuickPresentSettings.SetShortcuts111();
             RegistryKey rk = Registry.CurrentUser.OpenSubKey("Software\\QuickPresent");
             if (rk == null)
             {
@@ -443,7 +440,9 @@ namespace QuickPresent
                 }
             }
 
-            
+            SetTrayMenu();
+            ObjQuickPresentSettings = new QuickPresentSettings();
+            ObjQuickPresentSettings.SetShortcuts111();
         }
 
         private void Settings_Click(object sender, EventArgs e)
