@@ -85,6 +85,7 @@ namespace QuickPresent.Forms
             this.presentationModeButton = new System.Windows.Forms.Button();
             this.muteMicButton = new System.Windows.Forms.Button();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
+            this.toolTip.ShowAlways = true;
             this.SuspendLayout();
             // 
             // presentationModeButton
@@ -105,13 +106,12 @@ namespace QuickPresent.Forms
             // 
             // QuickPresentMain
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(224, 90);
             this.Controls.Add(this.presentationModeButton);
             this.Controls.Add(this.muteMicButton);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
-            this.MinimumSize = new System.Drawing.Size(240, 120);
+            this.MinimumSize = this.Size;
             this.Name = "QuickPresentMain";
             this.Text = "QuickPresent";
             this.TopMost = true;

@@ -81,7 +81,7 @@ namespace QuickPresent.Forms
         {
             if (ParseShortcut(presentationModeTextBox.Text) == null || ParseShortcut(muteMicTextBox.Text) == null)
             {
-                messageLabel.Text = "A shortcut is \"<modifier> + <key>\" or a key, e.g. \"Ctrl + F9\".";
+                messageLabel.Text = "A shortcut is \"<modifier> + <key>\" (Alt, Ctrl or Win) or a key, e.g. \"Ctrl + F9\".";
                 return;
             }
             messageLabel.Text = "";

@@ -28,12 +28,6 @@ namespace QuickPresent.Tests
             return controlPanel;
         }
 
-        public static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-                .Invoke(target, args);
-        }
-
         /// <summary>
         /// Hands a window a WM_HOTKEY message for the key of the given shortcut.
         /// </summary>

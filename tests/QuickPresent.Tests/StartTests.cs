@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Linq;
 using System.Net.NetworkInformation;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -36,7 +37,8 @@ namespace QuickPresent.Tests
             Form panel = controlPanel.quickPresentForm;
             Point shownAt = Point.Empty;
             panel.Shown += delegate { shownAt = panel.Location; panel.Close(); };
-            Desktop.Call(controlPanel, "NotifyIcon_MouseClick", controlPanel.notifyIcon, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            typeof(ControlPanel).GetMethod("NotifyIcon_MouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(controlPanel, new object[] { controlPanel.notifyIcon, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
             Rectangle workingArea = Screen.GetWorkingArea(controlPanel);
             Assert.Equal(new Point(workingArea.Right - panel.MinimumSize.Width, workingArea.Bottom - panel.MinimumSize.Height), shownAt);
         }
