@@ -156,6 +156,7 @@ namespace QuickPresent
                     break;
                 }
                 }
+                if (serviceName == "") return;
 
 
                 ServiceController myService = new ServiceController(serviceName);
@@ -167,9 +168,10 @@ namespace QuickPresent
 
                 myService.Stop();
                 myService.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
+                millisec2 = Environment.TickCount;
 
                 // count the rest timeout
-                timeout = TimeSpan.FromMilliseconds(1000 - (millisec1 - millisec2));
+                timeout = TimeSpan.FromMilliseconds(1000 - (millisec2 - millisec1));
 
                 myService.Start();
                 myService.WaitForStatus(ServiceControllerStatus.Running, timeout);
@@ -288,7 +290,7 @@ namespace QuickPresent
             if (isRegisteredVersion() != true)
             {
             }
-            else
+            else if (m_menu == null)
             {
                 m_menu = new ContextMenuStrip();
                 m_menu.Renderer = new ArrowRenderer();

@@ -95,7 +95,8 @@ namespace QuickPresent
                     string PresentationModeOnOFFShortcut = ShortcutToolTips.PresentationModeOnOFFShortcut;
                     if ( ShortcutToolTips.PresentationModeOnOFFShortcut.Contains("+ ") )
                         PresentationModeOnOFFShortcut = Program.RightOf( ShortcutToolTips.PresentationModeOnOFFShortcut, "+ " );
-                    if ( key.Equals ((Keys)kc.ConvertFrom ( PresentationModeOnOFFShortcut ) ) )
+                    string PresentationModeOnOFFModifier = ShortcutToolTips.PresentationModeOnOFFShortcut.Contains("+ ") ? ShortcutToolTips.PresentationModeOnOFFShortcut.Split('+')[0].Trim() : "None";
+                    if ( key.Equals ((Keys)kc.ConvertFrom ( PresentationModeOnOFFShortcut ) ) && modKey.ToString() == PresentationModeOnOFFModifier )
                     {
                         OnHotKeyPressed(new HotKeyEventArgs(HotKeyEventArgs.OPERATION_TODO.PRESENTATION_MODE_ON_OFF));
                     }
@@ -104,7 +105,8 @@ namespace QuickPresent
                     string MuteMicShortcut = ShortcutToolTips.MuteMicShortcut;
                     if (ShortcutToolTips.MuteMicShortcut.Contains("+ "))
                         MuteMicShortcut = Program.RightOf(ShortcutToolTips.MuteMicShortcut, "+ ");
-                    if (key.Equals((Keys)kc2.ConvertFrom(MuteMicShortcut)))
+                    string MuteMicModifier = ShortcutToolTips.MuteMicShortcut.Contains("+ ") ? ShortcutToolTips.MuteMicShortcut.Split('+')[0].Trim() : "None";
+                    if (key.Equals((Keys)kc2.ConvertFrom(MuteMicShortcut)) && modKey.ToString() == MuteMicModifier)
                     {
                         OnHotKeyPressed(new HotKeyEventArgs(HotKeyEventArgs.OPERATION_TODO.MUTE_MIC));
                     }

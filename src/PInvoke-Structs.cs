@@ -30,9 +30,9 @@ namespace QuickPresent
         /// <summary>Minimizes the specified window and activates the next top-level window in the Z order.</summary>
         /// <remarks>See SW_MINIMIZE</remarks>
         Minimize = 6,
-        /// <summary>Displays the window in its current size and position. This value is similar to Show, except the window is not activated.</summary>
+        /// <summary>Displays the window in its most recent size and position. This value is similar to Show, except the window is not activated.</summary>
         /// <remarks>See SW_SHOWNOACTIVATE</remarks>
-        ShowNoActivate = 8,
+        ShowNoActivate = 4,
         /// <summary>Activates and displays the window. If the window is minimized or maximized, the system restores it to its original size and position.</summary>
         /// <remarks>See SW_RESTORE</remarks>
         Restore = 9,

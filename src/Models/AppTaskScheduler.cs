@@ -4,6 +4,7 @@ using System.Reflection;
 using System.IO;
 using TaskScheduler;
 using System.Diagnostics;
+using System.Globalization;
 
 namespace QuickPresent.Models
 {
@@ -332,8 +333,8 @@ namespace QuickPresent.Models
                 IDailyTrigger _daily = (IDailyTrigger)_runner.Triggers.Create(_TASK_TRIGGER_TYPE2.TASK_TRIGGER_DAILY);
                 _daily.Id = TriggerName;
                 // Local time with no offset, so the trigger fires at that wall-clock time in
-                // whatever zone the machine is in.
-                _daily.StartBoundary = dateTime.ToString("yyyy-MM-ddTHH:mm:ss");
+                // whatever zone the machine is in; invariant, so ':' and the year stay ISO 8601.
+                _daily.StartBoundary = dateTime.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
                 
                 IActionCollection _actions = _runner.Actions;
                 _TASK_ACTION_TYPE _taskType = _TASK_ACTION_TYPE.TASK_ACTION_EXEC;

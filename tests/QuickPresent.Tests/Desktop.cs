@@ -29,12 +29,13 @@ namespace QuickPresent.Tests
         }
 
         /// <summary>
-        /// Hands a window a WM_HOTKEY message for the key of the given shortcut.
+        /// Hands a window a WM_HOTKEY message for the key and modifier of the given shortcut.
         /// </summary>
         public static void PressHotKey(Form window, string shortcut)
         {
             Keys key = (Keys)new KeysConverter().ConvertFrom(shortcut.Contains("+ ") ? Program.RightOf(shortcut, "+ ") : shortcut);
-            Message m = Message.Create(window.Handle, 0x0312, IntPtr.Zero, (IntPtr)((int)key << 16));
+            ModifierKeys modifier = shortcut.Contains("+ ") ? (ModifierKeys)Enum.Parse(typeof(ModifierKeys), shortcut.Split('+')[0].Trim()) : ModifierKeys.None;
+            Message m = Message.Create(window.Handle, 0x0312, IntPtr.Zero, (IntPtr)((int)key << 16 | (int)modifier));
             typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { m });
         }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using QuickPresent.Models;
 using Xunit;
 
@@ -10,7 +12,11 @@ namespace QuickPresent.Tests
         public void DailyTaskIsReadBackAndUnknownTasksAreNot()
         {
             AppTaskScheduler scheduler = new AppTaskScheduler();
-            Assert.True(scheduler.ScheduleDailyTask("Upd", new DateTime(2026, 12, 14, 8, 30, 0)));
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            // A Buddhist-calendar culture must still give an ISO 8601 start boundary.
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("th-TH");
+            try { Assert.True(scheduler.ScheduleDailyTask("Upd", new DateTime(2026, 12, 14, 8, 30, 0))); }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
             SchTriggerData data = scheduler.ReadSchedule("QuickPresent_autoupdate");
             Assert.Equal("Upd", data.TriggerID);
             Assert.Equal("2026-12-14T08:30:00", data.TriggerDateTime);
