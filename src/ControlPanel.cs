@@ -281,7 +281,7 @@ namespace QuickPresent
             {
                 SetTrayMenu();
                 ObjQuickPresentSettings = new QuickPresentSettings();
-                ObjQuickPresentSettings.SetShortcuts111();
+                ObjQuickPresentSettings.SetShortcuts();
             }
         }
 
@@ -444,7 +444,7 @@ namespace QuickPresent
 
             SetTrayMenu();
             ObjQuickPresentSettings = new QuickPresentSettings();
-            ObjQuickPresentSettings.SetShortcuts111();
+            ObjQuickPresentSettings.SetShortcuts();
         }
 
         private void Settings_Click(object sender, EventArgs e)

@@ -31,7 +31,7 @@ namespace QuickPresent.Forms
         /// <summary>
         /// Shows the current shortcuts and registers them as this window's hotkeys.
         /// </summary>
-        public void SetShortcuts111()
+        public void SetShortcuts()
         {
             presentationModeTextBox.Text = ShortcutToolTips.PresentationModeOnOFFShortcut;
             muteMicTextBox.Text = ShortcutToolTips.MuteMicShortcut;
@@ -88,7 +88,7 @@ namespace QuickPresent.Forms
             ShortcutToolTips.PresentationModeOnOFFShortcut = presentationModeTextBox.Text;
             ShortcutToolTips.MuteMicShortcut = muteMicTextBox.Text;
             ShortcutToolTips.Instance.Save();
-            SetShortcuts111();
+            SetShortcuts();
         }
 
         private void StartAtLogonCheckBox_CheckedChanged(object sender, EventArgs e)
