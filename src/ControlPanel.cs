@@ -101,7 +101,7 @@ namespace QuickPresent
             return strHardWareID;
         }
 
-        public void CreatQP()
+        public void CreateQP()
         {
             quickPresentForm = new QuickPresentMain();
             quickPresentForm.StartPosition = FormStartPosition.Manual;

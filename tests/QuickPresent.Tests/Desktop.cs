@@ -24,7 +24,7 @@ namespace QuickPresent.Tests
             else rk.DeleteValue("bReg", false);
             rk.Close();
             ControlPanel controlPanel = new ControlPanel();
-            controlPanel.CreatQP();
+            controlPanel.CreateQP();
             return controlPanel;
         }
 
