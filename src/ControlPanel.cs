@@ -452,7 +452,7 @@ namespace QuickPresent
             if (ObjQuickPresentSettings == null || ObjQuickPresentSettings.IsDisposed) ObjQuickPresentSettings = new QuickPresentSettings();
             ObjQuickPresentSettings.Show();
         }
-        private void NotifyIcon_Click(object sender, EventArgs e)
+        private void NotifyIcon_BalloonTipClicked(object sender, EventArgs e)
         {
         }
         protected  void Exit_Click(object sender, EventArgs e)
@@ -462,7 +462,7 @@ namespace QuickPresent
 
         }
 
-        private void NotifyIcon_Click_1(object sender, EventArgs e)
+        private void NotifyIcon_Click(object sender, EventArgs e)
         {
             SetTrayMenu();
         }
@@ -666,8 +666,8 @@ namespace QuickPresent
             this.notifyIcon.Icon = ((System.Drawing.Icon)(resources.GetObject("notifyIcon.Icon")));
             this.notifyIcon.Text = "QuickPresent";
             this.notifyIcon.Visible = true;
-            this.notifyIcon.BalloonTipClicked += new System.EventHandler(this.NotifyIcon_Click);
-            this.notifyIcon.Click += new System.EventHandler(this.NotifyIcon_Click_1);
+            this.notifyIcon.BalloonTipClicked += new System.EventHandler(this.NotifyIcon_BalloonTipClicked);
+            this.notifyIcon.Click += new System.EventHandler(this.NotifyIcon_Click);
             this.notifyIcon.MouseClick += new System.Windows.Forms.MouseEventHandler(this.NotifyIcon_MouseClick);
             // 
             // ControlPanel
