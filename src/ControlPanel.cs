@@ -514,7 +514,7 @@ namespace QuickPresent
 
                     IntPtr HWND = GetWindow(FindWindow("Progman", "Program Manager"), GetWindow_Cmd.GW_CHILD);
 
-                    SendMessage(HWND, 0x0111, WPARAM, IntPtr.Zero);
+                    SendMessage(HWND, WM_COMMAND, WPARAM, IntPtr.Zero);
                     Thread.Sleep(10);
                 }
             }
@@ -524,7 +524,7 @@ namespace QuickPresent
 
                 IntPtr HWND = GetWindow(FindWindow("Progman", "Program Manager"), GetWindow_Cmd.GW_CHILD);
 
-                SendMessage(HWND, 0x0111, WPARAM, IntPtr.Zero);
+                SendMessage(HWND, WM_COMMAND, WPARAM, IntPtr.Zero);
                 Thread.Sleep(10);
             }
         }

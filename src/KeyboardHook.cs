@@ -86,7 +86,7 @@ namespace QuickPresent
         /// <param name="m">A windows message to evaluate</param>
         public void WndProc(ref Message m)
         {
-            if (m.Msg == 0x0312)
+            if (m.Msg == (int)WindowsMessages.HOTKEY)
             {
                 var key = (Keys)(((int)m.LParam >> 16) & 0xFFFF);                    // get keycode
                 ModifierKeys modKey = (ModifierKeys)((uint)(long)m.LParam & 0xFFFF);              // get modifier keys
