@@ -163,12 +163,11 @@ namespace QuickPresent
 
                 // count the rest of the timeout
                 int millisec1 = Environment.TickCount;
-                int millisec2 = Environment.TickCount;
                 TimeSpan timeout = TimeSpan.FromMilliseconds(1000);
 
                 myService.Stop();
                 myService.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
-                millisec2 = Environment.TickCount;
+                int millisec2 = Environment.TickCount;
 
                 // count the rest timeout
                 timeout = TimeSpan.FromMilliseconds(1000 - (millisec2 - millisec1));
@@ -222,7 +221,7 @@ namespace QuickPresent
 
         public void RemoveTrayIcon()
         {
-            notifyIcon.Icon = (Icon)null;
+            notifyIcon.Icon = null;
             notifyIcon.Visible = false;
             notifyIcon.Dispose();
         }
@@ -658,7 +657,7 @@ namespace QuickPresent
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ControlPanel));
-            this.notifyIcon = (new System.Windows.Forms.NotifyIcon(this.components));
+            this.notifyIcon = new System.Windows.Forms.NotifyIcon(this.components);
             this.SuspendLayout();
             // 
             // notifyIcon

@@ -101,12 +101,11 @@ namespace QuickPresent
                         OnHotKeyPressed(new HotKeyEventArgs(HotKeyEventArgs.OPERATION_TODO.PRESENTATION_MODE_ON_OFF));
                     }
 
-                    KeysConverter kc2 = new KeysConverter();
                     string MuteMicShortcut = ShortcutToolTips.MuteMicShortcut;
                     if (ShortcutToolTips.MuteMicShortcut.Contains("+ "))
                         MuteMicShortcut = Program.RightOf(ShortcutToolTips.MuteMicShortcut, "+ ");
                     string MuteMicModifier = ShortcutToolTips.MuteMicShortcut.Contains("+ ") ? ShortcutToolTips.MuteMicShortcut.Split('+')[0].Trim() : "None";
-                    if (key.Equals((Keys)kc2.ConvertFrom(MuteMicShortcut)) && modKey.ToString() == MuteMicModifier)
+                    if (key.Equals((Keys)kc.ConvertFrom(MuteMicShortcut)) && modKey.ToString() == MuteMicModifier)
                     {
                         OnHotKeyPressed(new HotKeyEventArgs(HotKeyEventArgs.OPERATION_TODO.MUTE_MIC));
                     }

@@ -101,7 +101,7 @@ namespace QuickPresent.Models
                 ITaskFolder _taskFolder = _service.GetFolder(@"\");
                 // GetTask throws when the name is absent; reaching the next line is the only proof
                 // the task exists.
-                IRegisteredTask _runningTask = _taskFolder.GetTask(taskName);
+                _taskFolder.GetTask(taskName);
                 return true;
             }
             catch (FileNotFoundException ex)
@@ -171,9 +171,7 @@ namespace QuickPresent.Models
             {
                 ITaskFolder _taskFolder = _service.GetFolder(@"\");
                 IRegisteredTask _runningTask = _taskFolder.GetTask(taskName);
-                SchTriggerData data = GetTriggerData(_runningTask.Xml);
-
-                return data;
+                return GetTriggerData(_runningTask.Xml);
             }
             catch (FileNotFoundException ex)
             {
@@ -329,7 +327,6 @@ namespace QuickPresent.Models
                 _runner.Principal.RunLevel = _TASK_RUNLEVEL.TASK_RUNLEVEL_HIGHEST;
 
                 // Time Trigger
-                ITriggerCollection _triggers = _runner.Triggers;
                 IDailyTrigger _daily = (IDailyTrigger)_runner.Triggers.Create(_TASK_TRIGGER_TYPE2.TASK_TRIGGER_DAILY);
                 _daily.Id = TriggerName;
                 // Local time with no offset, so the trigger fires at that wall-clock time in
@@ -341,7 +338,7 @@ namespace QuickPresent.Models
                 IAction _action = _actions.Create(_taskType);
                 IExecAction _execAction = _action as IExecAction;
                 _execAction.Path = Assembly.GetEntryAssembly().Location;
-                _execAction.Arguments = ("/autoupdate");
+                _execAction.Arguments = "/autoupdate";
 
                 ITaskFolder _taskFolder = _service.GetFolder(@"\");
                 // The task name is fixed here, so repeat calls overwrite one task instead of
