@@ -573,8 +573,8 @@ namespace QuickPresent
                 return "";
             }
 
-            object dwValue = rk.GetValue("WallPaper");
-            return dwValue.ToString();
+            object wallpaper = rk.GetValue("WallPaper");
+            return wallpaper.ToString();
         }
 
         public void PresentationModeOnOFF()

@@ -92,20 +92,20 @@ namespace QuickPresent
                 ModifierKeys modKey = (ModifierKeys)((uint)(long)m.LParam & 0xFFFF);              // get modifier keys
 
                     KeysConverter kc = new KeysConverter();
-                    string PresentationModeOnOFFShortcut = ShortcutToolTips.PresentationModeOnOFFShortcut;
+                    string PresentationModeOnOFFKey = ShortcutToolTips.PresentationModeOnOFFShortcut;
                     if ( ShortcutToolTips.PresentationModeOnOFFShortcut.Contains("+ ") )
-                        PresentationModeOnOFFShortcut = Program.RightOf( ShortcutToolTips.PresentationModeOnOFFShortcut, "+ " );
+                        PresentationModeOnOFFKey = Program.RightOf( ShortcutToolTips.PresentationModeOnOFFShortcut, "+ " );
                     string PresentationModeOnOFFModifier = ShortcutToolTips.PresentationModeOnOFFShortcut.Contains("+ ") ? ShortcutToolTips.PresentationModeOnOFFShortcut.Split('+')[0].Trim() : "None";
-                    if ( key.Equals ((Keys)kc.ConvertFrom ( PresentationModeOnOFFShortcut ) ) && modKey.ToString() == PresentationModeOnOFFModifier )
+                    if ( key.Equals ((Keys)kc.ConvertFrom ( PresentationModeOnOFFKey ) ) && modKey.ToString() == PresentationModeOnOFFModifier )
                     {
                         OnHotKeyPressed(new HotKeyEventArgs(HotKeyEventArgs.OPERATION_TODO.PRESENTATION_MODE_ON_OFF));
                     }
 
-                    string MuteMicShortcut = ShortcutToolTips.MuteMicShortcut;
+                    string MuteMicKey = ShortcutToolTips.MuteMicShortcut;
                     if (ShortcutToolTips.MuteMicShortcut.Contains("+ "))
-                        MuteMicShortcut = Program.RightOf(ShortcutToolTips.MuteMicShortcut, "+ ");
+                        MuteMicKey = Program.RightOf(ShortcutToolTips.MuteMicShortcut, "+ ");
                     string MuteMicModifier = ShortcutToolTips.MuteMicShortcut.Contains("+ ") ? ShortcutToolTips.MuteMicShortcut.Split('+')[0].Trim() : "None";
-                    if (key.Equals((Keys)kc.ConvertFrom(MuteMicShortcut)) && modKey.ToString() == MuteMicModifier)
+                    if (key.Equals((Keys)kc.ConvertFrom(MuteMicKey)) && modKey.ToString() == MuteMicModifier)
                     {
                         OnHotKeyPressed(new HotKeyEventArgs(HotKeyEventArgs.OPERATION_TODO.MUTE_MIC));
                     }

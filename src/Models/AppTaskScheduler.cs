@@ -21,7 +21,7 @@ namespace QuickPresent.Models
         internal bool CreateTask(String AppName, String args)
         {
             ITaskService _service = null;
-            TaskScheduler.ITaskDefinition _runner = null;
+            TaskScheduler.ITaskDefinition _taskDefinition = null;
             try
             {
                 // Connect with Type.Missing for every argument binds to the local machine as the
@@ -32,18 +32,18 @@ namespace QuickPresent.Models
                                     Type.Missing,
                                     Type.Missing);
 
-                _runner = _service.NewTask(0);
-                _runner.Settings.Enabled = true;
-                _runner.RegistrationInfo.Author = Environment.UserDomainName + "\\" + Environment.UserName;
+                _taskDefinition = _service.NewTask(0);
+                _taskDefinition.Settings.Enabled = true;
+                _taskDefinition.RegistrationInfo.Author = Environment.UserDomainName + "\\" + Environment.UserName;
                 // V2_1 compatibility is needed for the logon delay and run level set below; a V1
                 // task cannot carry them.
-                _runner.Settings.Compatibility = _TASK_COMPATIBILITY.TASK_COMPATIBILITY_V2_1;
+                _taskDefinition.Settings.Compatibility = _TASK_COMPATIBILITY.TASK_COMPATIBILITY_V2_1;
                 // Asks for the highest privileges; registering this usually needs an elevated
                 // process, otherwise it lands in the UnauthorizedAccessException branch.
-                _runner.Principal.RunLevel = _TASK_RUNLEVEL.TASK_RUNLEVEL_HIGHEST;
+                _taskDefinition.Principal.RunLevel = _TASK_RUNLEVEL.TASK_RUNLEVEL_HIGHEST;
 
                 // Logon Trigger
-                ITriggerCollection _triggers = _runner.Triggers;
+                ITriggerCollection _triggers = _taskDefinition.Triggers;
 
                 ILogonTrigger _logon = (ILogonTrigger)_triggers.Create(_TASK_TRIGGER_TYPE2.TASK_TRIGGER_LOGON);
                 _logon.Enabled = true;
@@ -51,7 +51,7 @@ namespace QuickPresent.Models
                 _logon.Delay = "PT4M";
 
 
-                IActionCollection _actions = _runner.Actions;
+                IActionCollection _actions = _taskDefinition.Actions;
                 _TASK_ACTION_TYPE _taskType = _TASK_ACTION_TYPE.TASK_ACTION_EXEC;
                 IAction _action = _actions.Create(_taskType);
                 // The exec action type always yields an IExecAction, so this cast is not expected
@@ -67,7 +67,7 @@ namespace QuickPresent.Models
                 ITaskFolder _taskFolder = _service.GetFolder(@"\");
                 // TASK_LOGON_NONE with null user and password registers under the caller's own
                 // account without storing credentials.
-                _taskFolder.RegisterTaskDefinition(AppName, _runner, (int)_TASK_CREATION.TASK_CREATE_OR_UPDATE, null, null, _TASK_LOGON_TYPE.TASK_LOGON_NONE, null);
+                _taskFolder.RegisterTaskDefinition(AppName, _taskDefinition, (int)_TASK_CREATION.TASK_CREATE_OR_UPDATE, null, null, _TASK_LOGON_TYPE.TASK_LOGON_NONE, null);
             }
             catch (UnauthorizedAccessException ex)
             {
@@ -170,8 +170,8 @@ namespace QuickPresent.Models
             try
             {
                 ITaskFolder _taskFolder = _service.GetFolder(@"\");
-                IRegisteredTask _runningTask = _taskFolder.GetTask(taskName);
-                return GetTriggerData(_runningTask.Xml);
+                IRegisteredTask _registeredTask = _taskFolder.GetTask(taskName);
+                return GetTriggerData(_registeredTask.Xml);
             }
             catch (FileNotFoundException ex)
             {
@@ -197,32 +197,32 @@ namespace QuickPresent.Models
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(xml);
             // LastChild skips the XML declaration and reaches the Task root element.
-            XmlNode nodes = doc.LastChild;
-            if (nodes != null)
+            XmlNode taskNode = doc.LastChild;
+            if (taskNode != null)
             {
                 SchTriggerData data = new SchTriggerData();
-                XmlElement TriggersPath = nodes["Triggers"];
-                if (TriggersPath != null)
+                XmlElement TriggersElement = taskNode["Triggers"];
+                if (TriggersElement != null)
                 {
-                    if (TriggersPath["CalendarTrigger"] != null)
+                    if (TriggersElement["CalendarTrigger"] != null)
                     {
-                        XmlElement TriggerPath = TriggersPath["CalendarTrigger"];
+                        XmlElement TriggerElement = TriggersElement["CalendarTrigger"];
                         // Takes the text up to the trigger's first xmlns attribute and drops two
                         // characters before it (the closing quote and a space), e.g.
                         // '<CalendarTrigger id="Upd" xmlns=' becomes '<CalendarTrigger id="Upd'.
                         // The id attribute has to come first.
-                        var str = TriggersPath.InnerXml.Substring(0, TriggersPath.InnerXml.IndexOf("xmlns") - 2);
+                        var str = TriggersElement.InnerXml.Substring(0, TriggersElement.InnerXml.IndexOf("xmlns") - 2);
                         // Stripping the opening tag leaves only the id value, "Upd" in the example
                         // above.
                         data.TriggerID = str.Replace("<CalendarTrigger id=\"", "");
 
-                        XmlElement StartElm = TriggerPath["StartBoundary"];
+                        XmlElement StartElm = TriggerElement["StartBoundary"];
                         if (StartElm != null)
                         {
                             // StartBoundary is kept as the raw string, e.g. "2020-01-01T08:00:00",
                             // not parsed.
                             data.TriggerDateTime = StartElm.InnerText;
-                            XmlElement ScheduleByDay = TriggerPath["ScheduleByDay"];
+                            XmlElement ScheduleByDay = TriggerElement["ScheduleByDay"];
                             if (ScheduleByDay != null)
                             {
                                 // For a daily schedule TriggerType holds ScheduleByDay's inner
@@ -232,45 +232,45 @@ namespace QuickPresent.Models
                             }
                             else
                             {
-                                XmlElement ScheduleByWeek = TriggerPath["ScheduleByWeek"];
+                                XmlElement ScheduleByWeek = TriggerElement["ScheduleByWeek"];
                                 if (ScheduleByWeek != null)
                                 {
                                     // A weekly schedule sets Days[i] to 1 for each weekday listed,
                                     // Sunday at index 0 through Saturday at index 6.
-                                    XmlElement DaysOfWeekPath = ScheduleByWeek["DaysOfWeek"];
-                                    if (DaysOfWeekPath != null)
+                                    XmlElement DaysOfWeekElement = ScheduleByWeek["DaysOfWeek"];
+                                    if (DaysOfWeekElement != null)
                                     {
-                                        XmlElement SunElm = DaysOfWeekPath["Sunday"];
+                                        XmlElement SunElm = DaysOfWeekElement["Sunday"];
                                         if (SunElm != null)
                                         {
                                             data.Days[0] = 1;
                                         }
-                                        XmlElement MonElm = DaysOfWeekPath["Monday"];
+                                        XmlElement MonElm = DaysOfWeekElement["Monday"];
                                         if (MonElm != null)
                                         {
                                             data.Days[1] = 1;
                                         }
-                                        XmlElement TueElm = DaysOfWeekPath["Tuesday"];
+                                        XmlElement TueElm = DaysOfWeekElement["Tuesday"];
                                         if (TueElm != null)
                                         {
                                             data.Days[2] = 1;
                                         }
-                                        XmlElement WedElm = DaysOfWeekPath["Wednesday"];
+                                        XmlElement WedElm = DaysOfWeekElement["Wednesday"];
                                         if (WedElm != null)
                                         {
                                             data.Days[3] = 1;
                                         }
-                                        XmlElement ThuElm = DaysOfWeekPath["Thursday"];
+                                        XmlElement ThuElm = DaysOfWeekElement["Thursday"];
                                         if (ThuElm != null)
                                         {
                                             data.Days[4] = 1;
                                         }
-                                        XmlElement FriElm = DaysOfWeekPath["Friday"];
+                                        XmlElement FriElm = DaysOfWeekElement["Friday"];
                                         if (FriElm != null)
                                         {
                                             data.Days[5] = 1;
                                         }
-                                        XmlElement SatElm = DaysOfWeekPath["Saturday"];
+                                        XmlElement SatElm = DaysOfWeekElement["Saturday"];
                                         if (SatElm != null)
                                         {
                                             data.Days[6] = 1;
@@ -283,14 +283,14 @@ namespace QuickPresent.Models
                             }
                         }
                     }
-                    else if (TriggersPath["TimeTrigger"] != null)
+                    else if (TriggersElement["TimeTrigger"] != null)
                     {
-                        XmlElement TriggerPath = TriggersPath["TimeTrigger"];
+                        XmlElement TriggerElement = TriggersElement["TimeTrigger"];
                         // Same id extraction as the calendar branch, with the TimeTrigger tag.
-                        var str = TriggersPath.InnerXml.Substring(0, TriggersPath.InnerXml.IndexOf("xmlns") - 2);
+                        var str = TriggersElement.InnerXml.Substring(0, TriggersElement.InnerXml.IndexOf("xmlns") - 2);
                         data.TriggerID = str.Replace("<TimeTrigger id=\"", "");
 
-                        XmlElement StartElm = TriggerPath["StartBoundary"];
+                        XmlElement StartElm = TriggerElement["StartBoundary"];
                         if (StartElm != null)
                         {
                             data.TriggerDateTime = StartElm.InnerText;
@@ -311,7 +311,7 @@ namespace QuickPresent.Models
         internal bool ScheduleDailyTask(String TriggerName, DateTime dateTime)
         {
             ITaskService _service = null;
-            ITaskDefinition _runner = null;
+            ITaskDefinition _taskDefinition = null;
             try
             {
                 _service = new TaskScheduler.TaskScheduler();
@@ -320,20 +320,20 @@ namespace QuickPresent.Models
                                     Type.Missing,
                                     Type.Missing);
 
-                _runner = _service.NewTask(0);
-                _runner.Settings.Enabled = true;
-                _runner.RegistrationInfo.Author = Environment.UserDomainName + "\\" + Environment.UserName;
-                _runner.Settings.Compatibility = _TASK_COMPATIBILITY.TASK_COMPATIBILITY_V2_1;
-                _runner.Principal.RunLevel = _TASK_RUNLEVEL.TASK_RUNLEVEL_HIGHEST;
+                _taskDefinition = _service.NewTask(0);
+                _taskDefinition.Settings.Enabled = true;
+                _taskDefinition.RegistrationInfo.Author = Environment.UserDomainName + "\\" + Environment.UserName;
+                _taskDefinition.Settings.Compatibility = _TASK_COMPATIBILITY.TASK_COMPATIBILITY_V2_1;
+                _taskDefinition.Principal.RunLevel = _TASK_RUNLEVEL.TASK_RUNLEVEL_HIGHEST;
 
                 // Time Trigger
-                IDailyTrigger _daily = (IDailyTrigger)_runner.Triggers.Create(_TASK_TRIGGER_TYPE2.TASK_TRIGGER_DAILY);
+                IDailyTrigger _daily = (IDailyTrigger)_taskDefinition.Triggers.Create(_TASK_TRIGGER_TYPE2.TASK_TRIGGER_DAILY);
                 _daily.Id = TriggerName;
                 // Local time with no offset, so the trigger fires at that wall-clock time in
                 // whatever zone the machine is in; invariant, so ':' and the year stay ISO 8601.
                 _daily.StartBoundary = dateTime.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
                 
-                IActionCollection _actions = _runner.Actions;
+                IActionCollection _actions = _taskDefinition.Actions;
                 _TASK_ACTION_TYPE _taskType = _TASK_ACTION_TYPE.TASK_ACTION_EXEC;
                 IAction _action = _actions.Create(_taskType);
                 IExecAction _execAction = _action as IExecAction;
@@ -343,7 +343,7 @@ namespace QuickPresent.Models
                 ITaskFolder _taskFolder = _service.GetFolder(@"\");
                 // The task name is fixed here, so repeat calls overwrite one task instead of
                 // adding more.
-                _taskFolder.RegisterTaskDefinition("QuickPresent_autoupdate", _runner, (int)_TASK_CREATION.TASK_CREATE_OR_UPDATE, null, null, _TASK_LOGON_TYPE.TASK_LOGON_NONE, null);
+                _taskFolder.RegisterTaskDefinition("QuickPresent_autoupdate", _taskDefinition, (int)_TASK_CREATION.TASK_CREATE_OR_UPDATE, null, null, _TASK_LOGON_TYPE.TASK_LOGON_NONE, null);
             }
             catch (UnauthorizedAccessException ex)
             {
