@@ -27,7 +27,7 @@ namespace QuickPresent
         public System.Windows.Forms.Keys Key { get; private set; }
 
         /// <summary>
-        /// Creates an instance of a HotKeyItem using the specified modifier and key
+        /// Creates an instance of a HotKey using the specified modifier and key
         /// </summary>
         /// <param name="modifier">The keyboard modifier associated with the item</param>
         /// <param name="key">The keyboard key associated with the item</param>
@@ -70,7 +70,7 @@ namespace QuickPresent
         }
 
         /// <summary>
-        /// Returns a string representation of the netire shortcut string.
+        /// Returns a string representation of the entire shortcut string.
         /// </summary>
         /// <returns></returns>
         public override string ToString()

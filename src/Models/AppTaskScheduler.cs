@@ -326,7 +326,7 @@ namespace QuickPresent.Models
                 _taskDefinition.Settings.Compatibility = _TASK_COMPATIBILITY.TASK_COMPATIBILITY_V2_1;
                 _taskDefinition.Principal.RunLevel = _TASK_RUNLEVEL.TASK_RUNLEVEL_HIGHEST;
 
-                // Time Trigger
+                // Daily Trigger
                 IDailyTrigger _daily = (IDailyTrigger)_taskDefinition.Triggers.Create(_TASK_TRIGGER_TYPE2.TASK_TRIGGER_DAILY);
                 _daily.Id = TriggerName;
                 // Local time with no offset, so the trigger fires at that wall-clock time in
