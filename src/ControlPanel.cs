@@ -457,6 +457,7 @@ namespace QuickPresent
         protected  void Exit_Click(object sender, EventArgs e)
         {
             ShortcutToolTips.Instance.Save();
+            RemoveTrayIcon();
             Application.Exit();
 
         }

@@ -44,11 +44,12 @@ namespace QuickPresent.Tests
         }
 
         [Fact]
-        public void ExitSavesTheShortcuts()
+        public void ExitSavesTheShortcutsAndRemovesTheTrayIcon()
         {
             ControlPanel controlPanel = Desktop.Start(true);
             ShortcutToolTips.MuteMicShortcut = "Alt + F11";
             controlPanel.Menu.Items[1].PerformClick();
+            Assert.False(controlPanel.notifyIcon.Visible);
             ShortcutToolTips.MuteMicShortcut = null;
             new ShortcutToolTips();
             Assert.Equal("Alt + F11", ShortcutToolTips.MuteMicShortcut);
