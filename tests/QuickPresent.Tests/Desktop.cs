@@ -35,7 +35,7 @@ namespace QuickPresent.Tests
         {
             Keys key = (Keys)new KeysConverter().ConvertFrom(shortcut.Contains("+ ") ? Program.RightOf(shortcut, "+ ") : shortcut);
             ModifierKeys modifier = shortcut.Contains("+ ") ? (ModifierKeys)Enum.Parse(typeof(ModifierKeys), shortcut.Split('+')[0].Trim()) : ModifierKeys.None;
-            Message m = Message.Create(window.Handle, 0x0312, IntPtr.Zero, (IntPtr)((int)key << 16 | (int)modifier));
+            Message m = Message.Create(window.Handle, (int)WindowsMessages.HOTKEY, IntPtr.Zero, (IntPtr)((int)key << 16 | (int)modifier));
             typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { m });
         }
 
